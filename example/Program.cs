@@ -21,6 +21,11 @@ namespace example
             Console.WriteLine();
 
             FileIO fileIO = new FileIO();
+            string folder = Directory.GetCurrentDirectory();
+            fileIO.Writue(folder, "window", "width", "800");
+            Console.WriteLine("setting width: " + fileIO.ReadValue(folder, "window", "width"));
+            Console.WriteLine("setting never written: \"" + fileIO.ReadValue(folder, "window", "height") + "\"");
+
             // Each run starts from an empty record file.
             File.WriteAllText("ninmus.xml", "<allNinus />");
             Console.WriteLine("add tiger: " + fileIO.add("tiger", "run　fast", "10", "3", 0));

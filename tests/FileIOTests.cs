@@ -37,6 +37,19 @@ namespace tests
         }
 
         [Fact]
+        public void SettingsAreWrittenToConfigIniAndReadBack()
+        {
+            FileIO fileIO = new FileIO();
+            fileIO.Writue(folder, "window", "width", "800");
+            fileIO.Writue(folder, "user", "name", "Li Lei");
+            fileIO.Writue(folder, "window", "width", "1024");
+            Assert.Equal("1024", fileIO.ReadValue(folder, "window", "width"));
+            Assert.Equal("Li Lei", fileIO.ReadValue(folder, "user", "name"));
+            Assert.Equal("", fileIO.ReadValue(folder, "user", "width"));
+            Assert.Equal("[window]\nwidth=1024\n[user]\nname=Li Lei\n", File.ReadAllText(Path.Combine(folder, "config.ini")));
+        }
+
+        [Fact]
         public void AddRefusesATakenNameAndEditRewritesOneRow()
         {
             FileIO fileIO = new FileIO();
