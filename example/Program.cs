@@ -35,6 +35,9 @@ namespace example
             fileIO.del(0);
             Console.WriteLine("ninmus.xml after editing crane and deleting tiger:");
             Console.WriteLine(File.ReadAllText("ninmus.xml"));
+
+            FileIO.outLog("example ran at " + DateTime.Now);
+            Console.WriteLine("log.txt: " + File.ReadAllText("log.txt").TrimEnd());
         }
     }
 }

@@ -14,7 +14,8 @@ namespace sh
 
         public static void outLog(string content)
         {
-            
+            // log.txt lies in the current directory, beside ninmus.xml.
+            System.IO.File.AppendAllText("log.txt", content + Environment.NewLine);
         }
 
         public void Writue(string path, string section, string key, string value)

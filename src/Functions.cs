@@ -7,8 +7,8 @@ namespace sh
         public static int getARnd(int max)
         {
             Random r = new Random();
-            // Yields 0 to max - 2; Next excludes its upper bound.
-            return r.Next(0, max - 1);
+            // Yields 0 to max - 1; Next excludes its upper bound.
+            return r.Next(0, max);
         }
     }
 }

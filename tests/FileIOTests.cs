@@ -82,5 +82,24 @@ namespace tests
             Assert.StartsWith("a|", Row(0));
             Assert.StartsWith("c|", Row(1));
         }
+
+        [Fact]
+        public void OutLogAppendsEachLine()
+        {
+            FileIO.outLog("one");
+            FileIO.outLog("two");
+            Assert.Equal(new[] { "one", "two" }, File.ReadAllLines("log.txt"));
+        }
+
+        [Fact]
+        public void GetARndReachesMaxMinusOne()
+        {
+            bool[] seen = new bool[2];
+            for (int i = 0; i < 200; i++)
+            {
+                seen[Functions.getARnd(2)] = true;
+            }
+            Assert.True(seen[0] && seen[1]);
+        }
     }
 }
