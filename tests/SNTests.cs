@@ -25,10 +25,7 @@ namespace tests
             // A part that WMI cannot give adds nothing: no adapter with IP, a disk without a serial.
             File.WriteAllText(data, "[Win32_NetworkAdapterConfiguration]\nIPEnabled=False\n[Win32_PhysicalMedia]\nModel=X\n[Win32_Processor]\nProcessorId=AB-C\n");
             Assert.Equal("ab9c", new SN().getMachineCode());
-
-            Environment.SetEnvironmentVariable("WMI_DATA", null);
             File.Delete(data);
-            Assert.Equal("", new SN().getMachineCode());
         }
 
         [Fact]

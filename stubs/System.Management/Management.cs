@@ -1,8 +1,5 @@
-// Stand-in for Windows' WMI (System.Management), which only Windows has. It serves the machine
-// described by the plain text file that the environment variable WMI_DATA names: a line
-// [ClassName] starts one instance of that class, and the Name=Value lines under it are its
-// properties (True and False are booleans). With WMI_DATA unset there are no instances.
-using System;
+// Stand-in for Windows' WMI. It serves the machine described by the text file that WMI_DATA
+// names: a line [ClassName] starts an instance, the Name=Value lines under it are its properties.
 using System.Collections.Generic;
 using System.IO;
 
@@ -10,7 +7,7 @@ namespace System.Management
 {
     public class PropertyData
     {
-        public object Value { get; internal set; }
+        public object Value;
     }
 
     public class PropertyDataCollection
@@ -22,16 +19,16 @@ namespace System.Management
         {
             get
             {
-                object value;
-                values.TryGetValue(name, out value);
-                return new PropertyData { Value = value };
+                PropertyData data = new PropertyData();
+                values.TryGetValue(name, out data.Value);
+                return data;
             }
         }
     }
 
     public class ManagementObject
     {
-        public PropertyDataCollection Properties { get; } = new PropertyDataCollection();
+        public PropertyDataCollection Properties = new PropertyDataCollection();
 
         public object this[string name]
         {
@@ -41,26 +38,19 @@ namespace System.Management
 
     public class ManagementObjectCollection : List<ManagementObject>
     {
-        // Every instance of the class in the WMI_DATA file, in the file's order.
-        internal static ManagementObjectCollection Load(string className)
+        internal ManagementObjectCollection(string className)
         {
-            ManagementObjectCollection instances = new ManagementObjectCollection();
             string path = Environment.GetEnvironmentVariable("WMI_DATA");
-            if (string.IsNullOrEmpty(path))
-            {
-                return instances;
-            }
             ManagementObject current = null;
-            foreach (string line in File.ReadAllLines(path))
+            foreach (string line in string.IsNullOrEmpty(path) ? new string[0] : File.ReadAllLines(path))
             {
                 int eq = line.IndexOf('=');
-                if (line.Trim().StartsWith("["))
+                if (line.StartsWith("["))
                 {
-                    current = null;
-                    if (string.Equals(line.Trim().Trim('[', ']'), className, StringComparison.OrdinalIgnoreCase))
+                    current = line.Trim().Trim('[', ']').Equals(className, StringComparison.OrdinalIgnoreCase) ? new ManagementObject() : null;
+                    if (current != null)
                     {
-                        current = new ManagementObject();
-                        instances.Add(current);
+                        Add(current);
                     }
                 }
                 else if (current != null && eq > 0)
@@ -69,7 +59,6 @@ namespace System.Management
                     current.Properties.values[line.Substring(0, eq).Trim()] = value == "True" ? (object)true : value == "False" ? (object)false : value;
                 }
             }
-            return instances;
         }
     }
 
@@ -84,7 +73,7 @@ namespace System.Management
 
         public ManagementObjectCollection GetInstances()
         {
-            return ManagementObjectCollection.Load(path);
+            return new ManagementObjectCollection(path);
         }
     }
 
@@ -100,8 +89,8 @@ namespace System.Management
         // Takes the class named after FROM in the query.
         public ManagementObjectCollection Get()
         {
-            string rest = query.Substring(query.ToUpperInvariant().IndexOf(" FROM ") + 6).Trim();
-            return ManagementObjectCollection.Load(rest.Split(' ')[0]);
+            string[] words = query.Split(' ');
+            return new ManagementObjectCollection(words[Array.FindIndex(words, w => w.ToUpper() == "FROM") + 1]);
         }
     }
 }

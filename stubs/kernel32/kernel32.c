@@ -1,13 +1,11 @@
-/* Stand-in for the profile functions of Windows' kernel32, which only Windows has:
-   GetPrivateProfileString and WritePrivateProfileString on an ini file, backslashes in the
-   path taken as folder separators. Built into libkernel32.so for FileIO's DllImport("kernel32"). */
+/* Stand-in for the profile functions of Windows' kernel32: GetPrivateProfileString and
+   WritePrivateProfileString on an ini file, backslashes in the path taken as folder separators. */
 #include <ctype.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <strings.h>
 
-/* The path with its backslashes turned into slashes. */
 static char *unix_path(const char *path)
 {
     char *copy = strdup(path), *c;
@@ -21,7 +19,7 @@ static char *unix_path(const char *path)
     return copy;
 }
 
-/* The whole file as one string, or NULL when it cannot be read. */
+/* The whole file, or NULL. */
 static char *read_all(const char *path)
 {
     FILE *f = fopen(path, "rb");
@@ -41,14 +39,12 @@ static char *read_all(const char *path)
     return text;
 }
 
-/* The start of the line after this one. */
 static const char *next_line(const char *line)
 {
     const char *end = strchr(line, '\n');
     return end ? end + 1 : line + strlen(line);
 }
 
-/* Narrows [*s, *e) to leave out the spaces around it. */
 static void trim(const char **s, const char **e)
 {
     while (*s < *e && isspace((unsigned char)**s))
