@@ -32,7 +32,7 @@ namespace sh
             return retVal.ToString();
         }
 
-        public bool add(string s1, string t2, string t3, string t4, byte b)
+        public bool add(string name, string hy, string yd, string count, byte kind)
         {
             XmlDocument doc = new XmlDocument();
             // A null resolver keeps external DTDs and entities from being fetched during load.
@@ -49,7 +49,7 @@ namespace sh
             {
                 // Names must be unique. The first child of each record is its name, and a match
                 // returns false without saving.
-                if (node.ChildNodes[0].InnerText == s1)
+                if (node.ChildNodes[0].InnerText == name)
                 {
                     return false;
                 }
@@ -60,16 +60,16 @@ namespace sh
 
             XmlElement cn;
             cn = doc.CreateElement("name");
-            cn.InnerText = s1;
+            cn.InnerText = name;
 
             XmlElement gj;
             gj = doc.CreateElement("hy");
             // Full-width spaces become ASCII spaces.
-            gj.InnerText = t2.Replace("　", " ");
+            gj.InnerText = hy.Replace("　", " ");
 
             XmlElement zy;
             zy = doc.CreateElement("yd");
-            zy.InnerText = t3;
+            zy.InnerText = yd;
 
             XmlElement date;
             date = doc.CreateElement("date");
@@ -81,12 +81,12 @@ namespace sh
 
             XmlElement times;
             times = doc.CreateElement("times");
-            times.InnerText = t4;
+            times.InnerText = count;
 
             XmlElement which;
             which = doc.CreateElement("which");
             // Only 0 maps to lx; every other value maps to xg.
-            if (b == 0)
+            if (kind == 0)
             {
                 which.InnerText = "lx";
             }
@@ -111,7 +111,7 @@ namespace sh
             return true;
         }
 
-        public void edit(int rowNum, string t2, string t3, string t4, byte b)
+        public void edit(int rowNum, string hy, string yd, string count, byte kind)
         {
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
@@ -124,12 +124,12 @@ namespace sh
 
             // rowNum counts records under allNinus; out of range, the list yields null and this
             // throws. Name and succ stay unchanged.
-            nodes[rowNum].ChildNodes[1].InnerText = t2.Replace("　", " ");
-            nodes[rowNum].ChildNodes[2].InnerText = t3;
+            nodes[rowNum].ChildNodes[1].InnerText = hy.Replace("　", " ");
+            nodes[rowNum].ChildNodes[2].InnerText = yd;
             // The date is reset to today on every edit.
             nodes[rowNum].ChildNodes[3].InnerText = System.DateTime.Now.Date.ToShortDateString();
-            nodes[rowNum].ChildNodes[5].InnerText = t4;
-            if (b == 0)
+            nodes[rowNum].ChildNodes[5].InnerText = count;
+            if (kind == 0)
             {
                 nodes[rowNum].ChildNodes[6].InnerText = "lx";
             }
