@@ -117,9 +117,6 @@ namespace sh
             doc.XmlResolver = null;
             doc.Load("ninmus.xml");
 
-            XmlNode root;
-            root = doc.SelectSingleNode("allNinus");
-
             XmlNodeList nodes = doc.SelectSingleNode("allNinus").ChildNodes;
 
             // rowNum counts records under allNinus; out of range, the list yields null and this
