@@ -68,14 +68,14 @@ namespace sh
                 string mac = "";
                 ManagementClass mc;
                 mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
-                ManagementObjectCollection moc2 = mc.GetInstances();
+                ManagementObjectCollection moc = mc.GetInstances();
 
-                foreach (ManagementObject mo2 in moc2)
+                foreach (ManagementObject mo in moc)
                 {
                     // The first adapter with IP enabled wins, with its colons dropped.
-                    if ((bool)mo2["IPEnabled"] == true)
+                    if ((bool)mo["IPEnabled"])
                     {
-                        mac = mo2["MacAddress"].ToString();
+                        mac = mo["MacAddress"].ToString();
                         mac = mac.Replace(":", "");
                         break;
                     }
@@ -104,7 +104,7 @@ namespace sh
                 // becomes "9798".
                 if ((hdId[i] >= 'A' && hdId[i] <= 'Z') || (hdId[i] >= 'a' && hdId[i] <= 'z'))
                 {
-                    int c = (int)hdId[i];
+                    int c = hdId[i];
                     cUN += c;
                 }
                 else
